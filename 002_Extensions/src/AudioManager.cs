@@ -45,6 +45,7 @@ public class AudioManager : MonoBehaviour
         if (level == 3)
         {
             musicMixer.audioMixer.SetFloat("MusicMixerVolume", -13f);
+            GameManager.Instance.waveManager.WaveNumberChanged += OnWaveChanged;
         }
         else if (level == 1)
         {
@@ -210,12 +211,11 @@ public class AudioManager : MonoBehaviour
 
     public void GoToMenu()
     {
-        // OnWaveChanged is never subscribed in the code shown, so this removal has nothing to undo
-        // unless it's added elsewhere.
+        // OnWaveChanged is subscribed when the battle scene (build index 3) loads.
         GameManager.Instance.waveManager.WaveNumberChanged -= OnWaveChanged;
     }
 
-    void OnDisabel()
+    void OnDisable()
     {
         GameManager.Instance.StateManager.StateChangedEvent -= OnStateChanged;
     }
