@@ -50,7 +50,7 @@ public class BattleTests
         Assert.Contains("StopAmbient", MasterAudio.Log);
 
         Launch();
-        Do("wave 17", "click pause", "click quit");
+        Do("wave 16", "click pause", "click quit");
         Assert.Equal(GameResult.Retreat, GameManager.Instance.eventManager.gameResult);
         Assert.True(Shows("statisticForm") && Shows("shadow"));
     }
