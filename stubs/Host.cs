@@ -40,7 +40,8 @@ namespace UnityEngine
             foreach (var behaviour in live.Where(b => b.gameObject.activeInHierarchy)) behaviour.Send("Update");
             foreach (var coroutine in coroutines.ToList().Where(c => c.frame != frame && !c.done && coroutines.Contains(c))) coroutine.Step();
             coroutines.RemoveAll(c => c.done);
-            foreach (var operation in loads.ToList().Where(o => (o.left -= seconds) <= 1e-4f))
+            foreach (var operation in loads) operation.left -= seconds;
+            foreach (var operation in loads.Where(o => o.left <= 1e-4f).ToList())
             {
                 loads.Remove(operation);
                 Load(operation.scene);
