@@ -43,6 +43,8 @@ public class AudioTests
     public void EffectsStopOnPauseAndAtTheEndAndReturnOnResume()
     {
         Launch();
+        AudioManager.Instance.gameObject.SetActive(false);
+        AudioManager.Instance.gameObject.SetActive(true);
         Heard();
         Do("click pause");
         Assert.StartsWith("StopAllSFX", Heard());

@@ -68,6 +68,9 @@ public class BattleTests
         Assert.Equal(GameState.Ended, GameManager.Instance.StateManager.CurrentState);
 
         Launch();
+        var battleUI = Program.Find("battleUI");
+        battleUI.SetActive(false);
+        battleUI.SetActive(true);
         Do("wave 19");
         Assert.False(Shows("resultForm"));
         Do("wave 20");

@@ -155,8 +155,7 @@ public class BattleUIManager : MonoBehaviour
         MasterAudio.FireCustomEvent("PlayBattleThemeBattle", transform);
         MasterAudio.FireCustomEvent("PlayAmbient", transform);
 
-        // Subscribed in Start but removed in OnDisable, so disabling and re-enabling this object
-        // leaves it unsubscribed.
+        // Subscribed once in Start and removed in OnDestroy, so it survives disabling and re-enabling.
         GameManager.Instance.waveManager.WaveNumberChanged += OnWaveNumberChanged;
         
     }    
@@ -242,7 +241,7 @@ public class BattleUIManager : MonoBehaviour
         }
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         GameManager.Instance.waveManager.WaveNumberChanged -= OnWaveNumberChanged;
     }
