@@ -127,28 +127,28 @@ public class AudioManager : MonoBehaviour
     {
         if (next == GameState.Pause || next == GameState.Ended)
         {
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("StopAllSFX", this.transform);
+            MasterAudio.FireCustomEvent("StopAllSFX", transform);
         }
         else
         {
             // Platform 0 reads the on/off status, where 0 means on; other platforms treat any
             // sound volume above 0 as audible.
-            bool isNotSilence = (uiNumber == 0) ? PlayerPrefs.GetInt("SoundStatus") == 0 : PlayerPrefs.GetFloat("SoundVolume") > 0 ? true : false;
+            bool isNotSilence = (uiNumber == 0) ? PlayerPrefs.GetInt("SoundStatus") == 0 : PlayerPrefs.GetFloat("SoundVolume") > 0;
 
             if (isNotSilence)
             {
-                DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("ReturnAllSFX", this.transform);
+                MasterAudio.FireCustomEvent("ReturnAllSFX", transform);
             }
         }
 
         // Going from Pause to Ended also stops the loops that were left playing under the pause.
         if (prev == GameState.Pause && next == GameState.Ended)
         {
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("StopNormalGoblinsStep", this.transform);
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("StopRareGoblinsStep", this.transform);
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("StopCharStep", this.transform);
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("UniqueStopCastSound", this.transform);
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("StopRewardSound", this.transform);
+            MasterAudio.FireCustomEvent("StopNormalGoblinsStep", transform);
+            MasterAudio.FireCustomEvent("StopRareGoblinsStep", transform);
+            MasterAudio.FireCustomEvent("StopCharStep", transform);
+            MasterAudio.FireCustomEvent("UniqueStopCastSound", transform);
+            MasterAudio.FireCustomEvent("StopRewardSound", transform);
         }
     }
 
@@ -163,29 +163,29 @@ public class AudioManager : MonoBehaviour
 
         if (sourceName == "Music")
         {
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(enable ? sourceName + "Unmute" : sourceName + "Mute", this.transform);
+            MasterAudio.FireCustomEvent(enable ? sourceName + "Unmute" : sourceName + "Mute", transform);
         }
         else
         {
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(enable ? "SoundUnmute" : "SoundMute", this.transform);
-            DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(enable ? "UnmuteUI" : "MuteUI", this.transform);
+            MasterAudio.FireCustomEvent(enable ? "SoundUnmute" : "SoundMute", transform);
+            MasterAudio.FireCustomEvent(enable ? "UnmuteUI" : "MuteUI", transform);
         }
     }
 
     public void OnMusicVolumeChanged(float volume) // Music Slider Event everytime value change
     {
-        DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(volume > 0 ? "MusicUnmute" : "MusicMute", this.transform);
-        DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume = volume;
+        MasterAudio.FireCustomEvent(volume > 0 ? "MusicUnmute" : "MusicMute", transform);
+        MasterAudio.PlaylistMasterVolume = volume;
     }
 
     public void OnSoundVoumeChanged(float volume) // Sound Slider Event everytime value change
     {
-        DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(volume > 0 ? "SoundUnmute" : "SoundMute", this.transform);
-        DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(volume > 0 ? "UnmuteUI" : "MuteUI", this.transform);
+        MasterAudio.FireCustomEvent(volume > 0 ? "SoundUnmute" : "SoundMute", transform);
+        MasterAudio.FireCustomEvent(volume > 0 ? "UnmuteUI" : "MuteUI", transform);
 
-        DarkTonic.MasterAudio.MasterAudio.SetBusVolumeByName("SFX", volume);
-        DarkTonic.MasterAudio.MasterAudio.SetBusVolumeByName("UI", volume);
-        DarkTonic.MasterAudio.MasterAudio.SetBusVolumeByName("AMB", volume);
+        MasterAudio.SetBusVolumeByName("SFX", volume);
+        MasterAudio.SetBusVolumeByName("UI", volume);
+        MasterAudio.SetBusVolumeByName("AMB", volume);
     }
 
     public void SaveSoundAndMusicValues(UISlider musicSlider, UISlider soundSlider)
@@ -205,7 +205,7 @@ public class AudioManager : MonoBehaviour
 
     IEnumerator FireStopStep(string eventName)
     {
-        DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(eventName, transform);
+        MasterAudio.FireCustomEvent(eventName, transform);
         yield return new WaitForSeconds(0.1f);
     }
 
