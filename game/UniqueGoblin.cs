@@ -119,9 +119,7 @@ public class UniqueGoblin : EnemyClass
 
         isTeleporting = true;
         // Both bounds are 3, so the pre-teleport wait is always exactly 3 s.
-        WaitForSeconds wait = new WaitForSeconds(UnityEngine.Random.Range(3f, 3f));
-
-        yield return wait;
+        yield return new WaitForSeconds(UnityEngine.Random.Range(3f, 3f));
 
         MasterAudio.PlaySoundAndForget("unique.blink");
 
