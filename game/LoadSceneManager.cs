@@ -15,8 +15,7 @@ public class LoadSceneManager : MonoBehaviour
     {
         dots = 0;
         StartCoroutine(ChangeLable());
-        AsyncOperation async = SceneManager.LoadSceneAsync(3);
-        yield return async;
+        yield return SceneManager.LoadSceneAsync(3);
     }
 
     IEnumerator ChangeLable()
